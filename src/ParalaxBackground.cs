@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class ParalaxBackground : MonoBehaviour {
+
+	private Renderer m_Renderer ;
+	private GameObject cam;
+	private Vector2 charInitPos;
+	public float pSpeed;
+	private void Awake () {
+		cam = Camera.main.gameObject;
+		m_Renderer = GetComponent<Renderer>();
+	}
+	void Start()
+	{
+		charInitPos = new Vector2(cam.transform.position.x, cam.transform.position.y);
+	}
+	void Update () {
+		float x = m_Renderer.sharedMaterial.mainTextureOffset.x;
+		float y = m_Renderer.sharedMaterial.mainTextureOffset.y;
+		// The offset depends only on how far the camera has moved since Start, so reading the old
+		// offset first has no effect; Repeat keeps it in 0..1.
+		x = Mathf.Repeat(CamDeltaPosition().x * pSpeed, 1);
+		y = Mathf.Repeat(CamDeltaPosition().y * pSpeed, 1);
+		m_Renderer.sharedMaterial.mainTextureOffset = new Vector2 (x, y);
+	}
+	void OnDestroy(){
+		// The shared material asset is edited, so the offset is reset here to keep it from
+		// persisting.
+		m_Renderer.sharedMaterial.mainTextureOffset = Vector2.zero;
+	}
+	public Vector2 CamDeltaPosition()
+	{
+		Vector2 totalDelta;
+		Vector2 camPosition = new Vector2(cam.transform.position.x, cam.transform.position.y);
+		// Initial minus current position, so the texture scrolls opposite to camera motion.
+		totalDelta = -camPosition + charInitPos;
+		return totalDelta;
+	}
+}
