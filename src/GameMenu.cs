@@ -292,8 +292,11 @@ public class GameMenu : MonoBehaviour {
 			AdsManager.Instance.ShowInterstitial ();
 
         if (won)
+        {
+            LevelsInfo.SetProgress(LevelsInfo.GetCurrentLevel(), progress);
             if (!IsLastLevel)
                 LevelsInfo.SetStatus(LevelsInfo.GetCurrentLevel() + 1, true);
+        }
     }
 
 	#endregion

@@ -27,9 +27,9 @@ public class LevelsInfo : MonoBehaviour
         HasLevels = hasLevels;
 		// Without a shared level scene each level needs its own scene, so the count is capped to
 		// the build's scenes minus the menu.
-		if (!onlyOneLvlsScene && LevelsCount > Application.levelCount + 1)
+		if (!onlyOneLvlsScene && LevelsCount > Application.levelCount - 1)
         {
-			Debug.LogError("ERROR: 'LevelsCount > Application.levelCount + 1'");
+			Debug.LogError("ERROR: 'LevelsCount > Application.levelCount - 1'");
 			LevelsCount = levelsCount = Application.levelCount - 1;
         }
 

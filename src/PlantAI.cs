@@ -29,9 +29,10 @@ public class PlantAI : MonoBehaviour {
 		if(Vector3.Distance(targetPosition,tform.position) <= agent.stoppingDistance + agent.stoppingDistance + 1)
 		{targetPosition = ns.GetRandomPoint();}
 
-		agent.SetDestination(targetPosition);
-		// The escape fields are never read; speed is reset to normal every frame.
-		escape = false;
-		agent.speed = normalSpeed;
+		// Within escapeDistance of the player the plant heads away from it at esacpeSpeed.
+		escape = Vector3.Distance(tform.position, player.position) < escapeDistance;
+		escapePosition = tform.position + tform.position - player.position;
+		agent.SetDestination(escape ? escapePosition : targetPosition);
+		agent.speed = escape ? esacpeSpeed : normalSpeed;
 	}
 }

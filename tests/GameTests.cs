@@ -256,4 +256,31 @@ public class GameTests {
 		Assert.Null(Find("ScoreBlock"));
 		Assert.Null(Find("Next"));
 	}
+
+	[Fact]
+	public void LevelCountIsCappedToTheLevelScenes () {
+		Host.Start();
+		Object.FindObjectOfType<LevelsInfo>().levelsCount = 5;
+		Run("frames 1", "click Levels");
+		Assert.NotNull(Find("level3"));
+		Assert.Null(Find("level4"));
+	}
+
+	[Fact]
+	public void PlantFleesThePlayer () {
+		StartLevel();
+		Run("frames 1");
+		var plant = Object.FindObjectOfType<Plant>().transform;
+		plant.position = new Vector3(2, 0, 0);
+		Run("frames 10");
+		Assert.Equal(3, Vector3.Distance(plant.position, PlayerMovement.Instance.transform.position), 1);
+	}
+
+	[Fact]
+	public void WinStoresTheLevelsStars () {
+		StartLevel();
+		Run("press F3", "frames 160", "click Menu", "frames 2", "click Levels", "frames 1");
+		Assert.All(Find("level1").GetComponent<Level>().stars, star => Assert.Equal("StarFill", star.sprite.name));
+		Assert.Equal("Unlocked", Find("level2").GetComponent<Image>().sprite.name);
+	}
 }
