@@ -58,7 +58,7 @@ public static class Host {
 
 	// The first active object of that name.
 	public static GameObject Find (string name) {
-		return Engine.roots.SelectMany(go => Engine.Tree(go, true)).FirstOrDefault(go => go.name == name);
+		return Engine.Scene().FirstOrDefault(go => go.name == name);
 	}
 
 	static void Show (GameObject go, string indent) {

@@ -51,6 +51,7 @@ namespace UnityEngine {
 	}
 
 	public static class Random {
+		// Seeded, so that a run repeats.
 		static readonly System.Random random = new System.Random(0);
 		public static int Range (int min, int max) { return random.Next(min, max); }
 		public static float Range (float min, float max) { return min + (float)random.NextDouble() * (max - min); }
@@ -247,7 +248,7 @@ namespace UnityEngine {
 
 		public Component GetComponent (string type) { return components.FirstOrDefault(component => component.GetType().Name == type); }
 
-		public static GameObject FindGameObjectWithTag (string tag) { return Engine.roots.SelectMany(go => Engine.Tree(go, true)).FirstOrDefault(go => go.tag == tag); }
+		public static GameObject FindGameObjectWithTag (string tag) { return Engine.Scene().FirstOrDefault(go => go.tag == tag); }
 	}
 
 	public class Component : Object {
@@ -396,9 +397,12 @@ namespace UnityEngine {
 			return new[] { go }.Concat(go.transform.children.SelectMany(child => Tree(child.gameObject, activeOnly)));
 		}
 
+		// The active objects of the scene, parents first.
+		public static IEnumerable<GameObject> Scene () { return roots.ToList().SelectMany(go => Tree(go, true)); }
+
 		// Components that get messages: on active objects and, for behaviours, enabled.
 		internal static IEnumerable<Component> Live () {
-			return roots.ToList().SelectMany(go => Tree(go, true)).SelectMany(go => go.components).Where(c => !(c is Behaviour) || ((Behaviour)c).enabled);
+			return Scene().SelectMany(go => go.components).Where(c => !(c is Behaviour) || ((Behaviour)c).enabled);
 		}
 
 		static bool Present (Component c) { return c.gameObject.Active && c.gameObject.components.Contains(c); }
