@@ -402,12 +402,14 @@ namespace UnityEngine {
 
 		// Components that get messages: on active objects and, for behaviours, enabled.
 		internal static IEnumerable<Component> Live () {
-			return Scene().SelectMany(go => go.components).Where(c => !(c is Behaviour) || ((Behaviour)c).enabled);
+			return Scene().SelectMany(go => go.components).Where(Enabled);
 		}
 
 		static bool Present (Component c) { return c.gameObject.Active && c.gameObject.components.Contains(c); }
 
-		static bool Alive (Component c) { return Present(c) && (!(c is Behaviour) || ((Behaviour)c).enabled); }
+		static bool Enabled (Component c) { return !(c is Behaviour) || ((Behaviour)c).enabled; }
+
+		static bool Alive (Component c) { return Present(c) && Enabled(c); }
 
 		internal static void Send (Component c, string message, params object[] args) {
 			var key = (c.GetType(), message);
@@ -442,7 +444,7 @@ namespace UnityEngine {
 			var live = Live().ToList();
 			foreach (var c in live) if (!c.started && Alive(c)) { c.started = true; Send(c, "Start"); }
 			foreach (var c in live) if (Alive(c)) Send(c, "FixedUpdate");
-			var colliders = Live().OfType<Collider>().ToList();
+			var colliders = live.OfType<Collider>().ToList();
 			for (int i = 0; i < colliders.Count; i++)
 				for (int j = i + 1; j < colliders.Count; j++) {
 					Collider a = colliders[i], b = colliders[j];
