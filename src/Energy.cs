@@ -66,6 +66,9 @@ public class Energy : MonoBehaviour {
 		// Holding W or S changes energy every frame.
 		if( Input.GetKey(KeyCode.W) ) ChangeEnergy(1);
 		if( Input.GetKey(KeyCode.S) ) ChangeEnergy(-1);
+		// Out of energy, the launch refill runs again as soon as one restore's time is in stock.
+		if( count <= 0 && restoreInMinutes > 0
+			&& new TimeSpan(TimeStock + NowTimeLaunched - LastTimeLaunched).TotalMinutes >= restoreInMinutes ) Start();
 	}
 
 	public void ChangeEnergy(int _count) { count += _count;}

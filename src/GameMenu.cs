@@ -143,7 +143,8 @@ public class GameMenu : MonoBehaviour {
 		Time.timeScale = 0;
 		ChangeState(State.Pause);
 		MApplication.instance.pause = true;
-		AdsManager.Instance.ShowInterstitial ();
+		if (AdsManager.Instance != null)
+			AdsManager.Instance.ShowInterstitial ();
 	}
 
 	public void OnBack()

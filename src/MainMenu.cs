@@ -56,6 +56,10 @@ public class MainMenu : MonoBehaviour {
 		{
 			BackButton();
 		}
+		// The low-energy screen goes on once energy is there: refilled, or loaded by an Energy that
+		// started after this menu.
+		if(state == State.Init && !confirmButton.activeSelf && Energy.Instance.count > 0)
+			Loading();
 	}
 
     void Loading()
@@ -171,7 +175,8 @@ public class MainMenu : MonoBehaviour {
                 state = State.Menu;
                 break;
             case State.Menu:
-				AdsManager.Instance.ShowInterstitial();
+				if (AdsManager.Instance != null)
+					AdsManager.Instance.ShowInterstitial();
                 mainPanel.SetActive(false);
                 exitPanel.SetActive(true);
                 state = State.Exit;

@@ -45,7 +45,12 @@ public class GameTests {
 
 	[Fact]
 	public void MenuStartsOnTheMainPanel () {
-		StartMenu();
+		Host.Start();
+		// Unity starts a scene's scripts in no fixed order: here the menu starts before Energy.
+		var app = Find("Application");
+		Engine.roots.Remove(app);
+		Engine.roots.Add(app);
+		Run("frames 1");
 		Assert.NotNull(Find("MainPanel"));
 		Assert.Null(Find("InitPanel"));
 		Assert.Equal("Loading...", MainMenu.Instance.notify.text);
@@ -68,6 +73,11 @@ public class GameTests {
 		Assert.Equal("Low energy. Please wait...", Text("Notify"));
 		Assert.Null(Find("Confirm"));
 		Assert.Null(Find("MainPanel"));
+		// Half an hour later one energy is back, and the menu opens without a restart.
+		PlayerPrefs.SetString("lastTimeLaunch", DateTime.Now.AddMinutes(-30).Ticks.ToString());
+		Run("frames 1");
+		Assert.Equal("1 / 30", Text("Energy"));
+		Assert.NotNull(Find("MainPanel"));
 	}
 
 	[Fact]
@@ -81,6 +91,8 @@ public class GameTests {
 		Assert.NotNull(Find("SettingsPanel"));
 		Run("click Back", "click Exit");
 		Assert.NotNull(Find("ExitPanel"));
+		// A scene without an ads manager opens the exit panel too.
+		AdsManager.Instance = null;
 		Run("click No", "press Escape", "frames 1");
 		Assert.Null(Find("MainPanel"));
 		Run("click Yes");
