@@ -95,10 +95,10 @@ public class PlayerMovement : MonoBehaviour {
 	{
 		if (h != 0 || v != 0)
 		{
-			Vector3 newRotatation = transform.eulerAngles;
-			float newRotatationY = (Mathf.Atan2(h,v)) * Mathf.Rad2Deg;
-			newRotatation.y = newRotatationY + 90;
-			transform.eulerAngles = newRotatation;
+			Vector3 newRotation = transform.eulerAngles;
+			float newRotationY = (Mathf.Atan2(h,v)) * Mathf.Rad2Deg;
+			newRotation.y = newRotationY + 90;
+			transform.eulerAngles = newRotation;
 		}
 	}
 	void ResetXY(){x=0;y=0;}
