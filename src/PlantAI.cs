@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class PlantAI : MonoBehaviour {
 
-	UnityEngine.NavMeshAgent agent;
+	NavMeshAgent agent;
 	NavSystem ns;
 	Vector3 targetPosition;
 	Vector3 escapePosition;
@@ -14,7 +14,7 @@ public class PlantAI : MonoBehaviour {
 	public float escapeDistance = 5;
 	void Awake()
 	{
-		agent = GetComponent("NavMeshAgent") as UnityEngine.NavMeshAgent;
+		agent = GetComponent<NavMeshAgent>();
 		ns = FindObjectOfType<NavSystem>();
 		player = GameObject.FindGameObjectWithTag("Player").transform;
 		tform = transform;

@@ -246,8 +246,6 @@ namespace UnityEngine {
 
 		public T GetComponent<T> () { return components.OfType<T>().FirstOrDefault(); }
 
-		public Component GetComponent (string type) { return components.FirstOrDefault(component => component.GetType().Name == type); }
-
 		public static GameObject FindGameObjectWithTag (string tag) { return Engine.Scene().FirstOrDefault(go => go.tag == tag); }
 	}
 
@@ -257,7 +255,6 @@ namespace UnityEngine {
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 		public T GetComponent<T> () { return gameObject.GetComponent<T>(); }
-		public Component GetComponent (string type) { return gameObject.GetComponent(type); }
 		public T GetComponentInChildren<T> () { return Engine.Tree(gameObject, false).SelectMany(go => go.components).OfType<T>().FirstOrDefault(); }
 		internal virtual void Copied () { }
 	}
