@@ -71,6 +71,6 @@ public class Energy : MonoBehaviour {
 			&& new TimeSpan(TimeStock + NowTimeLaunched - LastTimeLaunched).TotalMinutes >= restoreInMinutes ) Start();
 	}
 
-	public void ChangeEnergy(int _count) { count += _count;}
+	public void ChangeEnergy(int amount) { count += amount;}
 
 }
