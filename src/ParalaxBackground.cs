@@ -15,12 +15,9 @@ public class ParalaxBackground : MonoBehaviour {
 		charInitPos = new Vector2(cam.transform.position.x, cam.transform.position.y);
 	}
 	void Update () {
-		float x = m_Renderer.sharedMaterial.mainTextureOffset.x;
-		float y = m_Renderer.sharedMaterial.mainTextureOffset.y;
-		// The offset depends only on how far the camera has moved since Start, so reading the old
-		// offset first has no effect; Repeat keeps it in 0..1.
-		x = Mathf.Repeat(CamDeltaPosition().x * pSpeed, 1);
-		y = Mathf.Repeat(CamDeltaPosition().y * pSpeed, 1);
+		// The offset depends only on how far the camera has moved since Start; Repeat keeps it in 0..1.
+		float x = Mathf.Repeat(CamDeltaPosition().x * pSpeed, 1);
+		float y = Mathf.Repeat(CamDeltaPosition().y * pSpeed, 1);
 		m_Renderer.sharedMaterial.mainTextureOffset = new Vector2 (x, y);
 	}
 	void OnDestroy(){
@@ -30,10 +27,8 @@ public class ParalaxBackground : MonoBehaviour {
 	}
 	public Vector2 CamDeltaPosition()
 	{
-		Vector2 totalDelta;
 		Vector2 camPosition = new Vector2(cam.transform.position.x, cam.transform.position.y);
 		// Initial minus current position, so the texture scrolls opposite to camera motion.
-		totalDelta = -camPosition + charInitPos;
-		return totalDelta;
+		return -camPosition + charInitPos;
 	}
 }
