@@ -80,10 +80,9 @@ public class PlayerMovement : MonoBehaviour {
 	void Move (float h, float v)
 	{
 		movement.Set(h, 0f, v);
-		Vector3 movementDirection = new Vector3(-1,0,0);
 		// Always moves along local -X at a speed set by input magnitude; Turning aims that axis,
 		// hence the +90 degrees.
-		transform.Translate(movementDirection * movement.magnitude * speed * Time.deltaTime);
+		transform.Translate(Vector3.left * movement.magnitude * speed * Time.deltaTime);
 		Vector3 XZ = transform.position;
 		// Keeps the player inside a 200 by 200 square around the origin.
 		XZ.x = Mathf.Clamp(XZ.x , -100, 100);

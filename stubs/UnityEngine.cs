@@ -21,6 +21,8 @@ namespace UnityEngine {
 	public struct Vector3 {
 		public float x, y, z;
 		public Vector3 (float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
+		public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 		public void Set (float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 		public static float Distance (Vector3 a, Vector3 b) { return (a - b).magnitude; }
@@ -260,7 +262,7 @@ namespace UnityEngine {
 	}
 
 	public class Transform : Component, IEnumerable {
-		public Vector3 localPosition, eulerAngles, localScale = new Vector3(1, 1, 1);
+		public Vector3 localPosition, eulerAngles, localScale = Vector3.one;
 		public Transform parent;
 		internal List<Transform> children = new List<Transform>();
 
